@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
 using System.Text;
 using ETHotfix;
 using ETModel;
@@ -48,3 +49,24 @@ LogUtil.LogCharge(role, new DData("{\"billNo\":\"B1\",\"orderId\":\"O1\",\"produ
 LogUtil.LogCharge(new OrderComponent.Owner { RoleId = 1001 }, new DData("{\"orderId\":\"O2\"}"));
 
 Console.WriteLine($"EventIdType.{nameof(EventIdType.StartBattle)} = {EventIdType.StartBattle}, EventIdType.{nameof(EventIdType.UnitDie)} = {EventIdType.UnitDie}");
+
+// The platform can't be reached from here: its stand-in answers every request, and accepts the app
+// id and the sandbox client id and secret written in HiveApi.cs.
+var hive = new HiveServer("YOUR_APP_ID", "YOUR_SANDBOX_CLIENT_ID", "YOUR_SANDBOX_CLIENT_SECRET");
+HttpX.Client2 = new HttpClient(hive);
+Console.WriteLine("live token = " + (await HiveApi.GetAccessTokenAsync(false) ?? "null"));
+string token = await HiveApi.GetAccessTokenAsync(true);
+Console.WriteLine($"sandbox token = {token}, asked again = {await HiveApi.GetAccessTokenAsync(true)}");
+string apiUrl = $"https://sandbox-api.invalid/game/{HiveApi.GameIndex}/player";
+Console.WriteLine("PostAsync = " + await HiveApi.PostAsync(apiUrl, "{\"player_id\":1}", true));
+Console.WriteLine("PostAsync = " + await HiveApi.PostAsync(apiUrl, "{\"player_id\":2,\"items\":[5,6]}", true));
+hive.RevokeTokens();
+string response = await HiveApi.PostAsync(apiUrl, "{\"player_id\":3}", true);
+Console.WriteLine($"after RevokeTokens: PostAsync = {response}, new token = {await HiveApi.GetAccessTokenAsync(true)}");
+Console.WriteLine("DescribeTokenValidation = " + HiveApi.DescribeTokenValidation(new DData(response)));
+
+string hookUrl = "https://sandbox-api.invalid/hook";
+Console.WriteLine("PostJsonAsync = " + await HttpH.PostJsonAsync(hookUrl, "app-secret", "{\"n\":1}"));
+Console.WriteLine("PostJsonBearerAsync = " + await HttpH.PostJsonBearerAsync(hookUrl, "app-secret", "{\"n\":2}"));
+Console.WriteLine("PostJsonBearerNoScryptAsync = " + await HttpH.PostJsonBearerNoScryptAsync(hookUrl, "app-secret", "{\"n\":3}"));
+Console.WriteLine("PostJsonAccessTokenAsync without token or authorization = " + await HttpH.PostJsonAccessTokenAsync(hookUrl, null, "{\"n\":4}"));
