@@ -44,23 +44,44 @@ namespace ETHotfix
         /// <summary>
         /// 深拷贝一个堆对象及其所有引用的内存
         /// </summary>
-        public static T DeepCopyByReflect<T>(T obj)
+        public static T DeepCopyByReflect<T>(T obj, Dictionary<object, object> copies = null)
         {
             // Strings and value types are returned as they are. A null argument throws at GetType.
             if (obj is string || obj.GetType().IsValueType)
                 return obj;
 
+            // Each object is copied once, so shared references and cycles stay shared in the copy.
+            copies ??= new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            if (copies.TryGetValue(obj, out var copied))
+                return (T) copied;
+
+            // An array is cloned, then each element of a one-dimensional array is copied; null
+            // elements stay null.
+            if (obj is Array array)
+            {
+                var new_array = (Array) array.Clone();
+                copies[obj] = new_array;
+                for (var i = 0; array.Rank == 1 && i < array.Length; i++)
+                {
+                    if (array.GetValue(i) != null)
+                        new_array.SetValue(DeepCopyByReflect(array.GetValue(i), copies), i);
+                }
+                return (T) (object) new_array;
+            }
+
             // The type needs a public parameterless constructor. For a nested field that lacks
             // one, the exception is swallowed below and the copy keeps that field at its default.
             var new_inst = Activator.CreateInstance(obj.GetType());
-            var member = obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+            copies[obj] = new_inst;
+            // Static fields belong to the type, not to the object, and are left as they are.
+            var member = obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             foreach (var props in member)
             {
                 try
                 {
                     // Any failure while copying a field is swallowed, and the field keeps its
                     // default in the copy. This includes a null field value.
-                    props.SetValue(new_inst, DeepCopyByReflect(props.GetValue(obj)));
+                    props.SetValue(new_inst, DeepCopyByReflect(props.GetValue(obj), copies));
                 }
                 catch 
                 {
@@ -217,7 +238,7 @@ namespace ETHotfix
             }
             if (valueTextLen > 12)
             {
-                if (((value / Pow11) % 10) > 0)
+                if (((value / Pow11) % 10) != 0)
                 {
                     return string.Format("{0:f1}{1}", (long)((value*1.0f/Pow12)*10)/10f, "兆");
                 }
@@ -225,13 +246,13 @@ namespace ETHotfix
             }
             if (valueTextLen > 8)
             {
-                if (((value / Pow7) % 10) > 0)
+                if (((value / Pow7) % 10) != 0)
                 {
                     return string.Format("{0:f1}{1}", (long)((value*1.0f/Pow8)*10)/10f, "亿");
                 }
                 return string.Format("{0}{1}", value / Pow8, "亿");
             }
-            if (((value / Pow3) % 10) > 0)
+            if (((value / Pow3) % 10) != 0)
             {
                 return string.Format("{0:f1}{1}", (long)((value*1.0f/Pow4)*10)/10f, "万");
             }

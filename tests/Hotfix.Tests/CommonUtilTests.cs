@@ -103,6 +103,24 @@ namespace ETHotfix.Tests
             Role copy = CommonUtil.DeepCopyByReflect(original);
             Assert.NotSame(original.Player, copy.Player);
             Assert.Equal((7L, 3, 9L), (copy.Id, copy.Level, copy.Player.Id));
+
+            // A player and role that point at each other, held by a list, an array and a static field.
+            original.Player.Role = original;
+            var squad = new Squad { Roles = { original }, Leaders = new[] { original } };
+            Squad.Last = squad;
+            Squad squadCopy = CommonUtil.DeepCopyByReflect(squad);
+            Assert.Same(squad, Squad.Last);
+            Role roleCopy = Assert.Single(squadCopy.Roles);
+            Assert.NotSame(original, roleCopy);
+            Assert.Same(roleCopy, roleCopy.Player.Role);
+            Assert.Same(roleCopy, squadCopy.Leaders[0]);
+        }
+
+        public class Squad
+        {
+            public static Squad Last;
+            public List<Role> Roles = new List<Role>();
+            public Role[] Leaders;
         }
 
         [Fact]
