@@ -63,8 +63,9 @@ namespace ETHotfix
                 copies[obj] = new_array;
                 for (var i = 0; array.Rank == 1 && i < array.Length; i++)
                 {
-                    if (array.GetValue(i) != null)
-                        new_array.SetValue(DeepCopyByReflect(array.GetValue(i), copies), i);
+                    var item = array.GetValue(i);
+                    if (item != null)
+                        new_array.SetValue(DeepCopyByReflect(item, copies), i);
                 }
                 return (T) (object) new_array;
             }
