@@ -75,14 +75,14 @@ namespace ETHotfix
             var new_inst = Activator.CreateInstance(obj.GetType());
             copies[obj] = new_inst;
             // Static fields belong to the type, not to the object, and are left as they are.
-            var member = obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            foreach (var props in member)
+            var fields = obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            foreach (var field in fields)
             {
                 try
                 {
                     // Any failure while copying a field is swallowed, and the field keeps its
                     // default in the copy. This includes a null field value.
-                    props.SetValue(new_inst, DeepCopyByReflect(props.GetValue(obj), copies));
+                    field.SetValue(new_inst, DeepCopyByReflect(field.GetValue(obj), copies));
                 }
                 catch 
                 {
@@ -213,9 +213,9 @@ namespace ETHotfix
             // inclusive. Example: hour 12, minute 30 covers day start + 43200 to + 45000. With
             // minute 0, only that exact second matches.
             int startTime = DateMgr.Game.GetDayStartTime();
-            int value1 = startTime + hour * 60 * 60;
-            int value2 = startTime + hour * 60 * 60 + minute * 60;
-            if (DateMgr.Game.Now >= value1 && DateMgr.Game.Now <= value2)
+            int windowStart = startTime + hour * 60 * 60;
+            int windowEnd = startTime + hour * 60 * 60 + minute * 60;
+            if (DateMgr.Game.Now >= windowStart && DateMgr.Game.Now <= windowEnd)
             {
                 return true;
             }
