@@ -29,8 +29,7 @@ namespace ETHotfix
                 {
                     // EnsureSuccessStatusCode throws on non-2xx. The catch below then returns
                     // null, so error bodies never reach the caller.
-                    string text = await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
-                    return text;
+                    return await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
                 }
             }
             catch (Exception e)
@@ -51,8 +50,7 @@ namespace ETHotfix
                 request.Headers.Add("ISCRYPT", "0");
                 using (HttpResponseMessage response = await Client.SendAsync(request))
                 {
-                    string text = await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
-                    return text;
+                    return await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
                 }
             }
             catch (Exception e)
@@ -111,8 +109,7 @@ namespace ETHotfix
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", secret);
                 using (HttpResponseMessage response = await Client.SendAsync(request))
                 {
-                    string text = await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
-                    return text;
+                    return await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
                 }
             }
             catch (Exception e)
