@@ -174,7 +174,7 @@ namespace ETHotfix
             {
                 // Rates become integer weights in thousandths, truncated. Example: 0.0125 becomes
                 // 12, and any rate below 0.001 becomes 0.
-                values.Add((int)(data.QueryDouble("rate", 0.0) * 1000));
+                values.Add((int)(data.QueryDouble("rate", 0.0) * Pow3));
             }
             
             var results = RandomX.I.SelectMulti(values, count);
